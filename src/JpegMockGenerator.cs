@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Windows;
 using System.Windows.Documents;
@@ -249,17 +250,15 @@ namespace SolbeTro
                 StackPanel surnameStack = new StackPanel { Margin = new Thickness(0, 6, 0, 0) };
                 surnameStack.Children.Add(new TextBlock { Text = "Soyadı / Surname", FontSize = 8, Foreground = Brushes.DarkGray });
                 // The surname is the last space-separated word. Example: "Ayşe Nur Demir" gives
-                // "DEMIR". Invariant upper-casing turns a dotless-source "i" into plain "I", not
-                // the Turkish "İ" used in the default "DEMİR".
-                surnameStack.Children.Add(new TextBlock { Text = string.IsNullOrWhiteSpace(fullName) ? "DEMİR" : fullName.Split(' ').Last().ToUpperInvariant(), FontSize = 12, FontWeight = FontWeights.Bold, Foreground = Brushes.Black });
+                // "DEMİR", upper-cased with the Turkish culture.
+                surnameStack.Children.Add(new TextBlock { Text = string.IsNullOrWhiteSpace(fullName) ? "DEMİR" : fullName.Split(' ', StringSplitOptions.RemoveEmptyEntries).Last().ToUpper(CultureInfo.GetCultureInfo("tr-TR")), FontSize = 12, FontWeight = FontWeights.Bold, Foreground = Brushes.Black });
                 infoStack.Children.Add(surnameStack);
 
                 StackPanel nameStack = new StackPanel { Margin = new Thickness(0, 4, 0, 0) };
                 nameStack.Children.Add(new TextBlock { Text = "Adı / Given Name", FontSize = 8, Foreground = Brushes.DarkGray });
                 // The given name is every word except the last. Example: "Ayşe Nur Demir" gives
-                // "AYŞE NUR". A one-word name leaves this field empty. Repeated spaces leave extra
-                // spaces in the joined result, because Split(' ') keeps empty entries.
-                nameStack.Children.Add(new TextBlock { Text = string.IsNullOrWhiteSpace(fullName) ? "AYŞE" : string.Join(" ", fullName.Split(' ').SkipLast(1)).ToUpperInvariant(), FontSize = 12, FontWeight = FontWeights.Bold, Foreground = Brushes.Black });
+                // "AYŞE NUR". A one-word name leaves this field empty.
+                nameStack.Children.Add(new TextBlock { Text = string.IsNullOrWhiteSpace(fullName) ? "AYŞE" : string.Join(" ", fullName.Split(' ', StringSplitOptions.RemoveEmptyEntries).SkipLast(1)).ToUpper(CultureInfo.GetCultureInfo("tr-TR")), FontSize = 12, FontWeight = FontWeights.Bold, Foreground = Brushes.Black });
                 infoStack.Children.Add(nameStack);
 
                 StackPanel birthStack = new StackPanel { Margin = new Thickness(0, 4, 0, 0) };
@@ -346,9 +345,11 @@ namespace SolbeTro
             string tempDir = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "Scans");
             Directory.CreateDirectory(tempDir);
 
+            // The document kind goes into the name, so PerformSimulatedOcr reads the scan back
+            // as its own kind.
             // The timestamp only resolves to the second, so 4 hex characters from a new GUID are
             // added. That gives 65,536 possible suffixes for scans made in the same second.
-            string fileName = $"Scan_{DateTime.Now:yyyyMMdd_HHmmss}_{Guid.NewGuid().ToString("N").Substring(0, 4)}.jpg";
+            string fileName = $"Scan_{docType}_{DateTime.Now:yyyyMMdd_HHmmss}_{Guid.NewGuid().ToString("N").Substring(0, 4)}.jpg";
             string fullPath = System.IO.Path.Combine(tempDir, fileName);
 
             // FileMode.Create overwrites a file with the same name instead of failing.
