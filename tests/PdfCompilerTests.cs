@@ -59,9 +59,10 @@ namespace SolbeTro.Tests
         /// </summary>
         private string Compile(params byte[][] images)
         {
-            List<string> paths = images.Select((bytes, i) => Path.Combine(folder, $"image{i}.jpg")).ToList();
+            List<string> paths = new List<string>();
             for (int i = 0; i < images.Length; i++)
             {
+                paths.Add(Path.Combine(folder, $"image{i}.jpg"));
                 File.WriteAllBytes(paths[i], images[i]);
             }
             string pdfPath = Path.Combine(folder, "out.pdf");
