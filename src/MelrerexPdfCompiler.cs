@@ -89,7 +89,7 @@ namespace SolbeTro
                     
                     // /Length must equal the exact byte count written between stream and
                     // endstream; the leading CRLF before endstream is not counted.
-                    sw.Write($"{imgNum} 0 obj\r\n<<\r\n/Type /XObject\r\n/Subtype /Image\r\n/Width {width}\r\n/Height {height}\r\n/ColorSpace /DeviceRGB\r\n/BitsPerComponent 8\r\n/Filter /DCTDecode\r\n/Length {imageData.Length}\r\n>>\r\nstream\r\n");
+                    sw.Write($"{imgNum} 0 obj\r\n<<\r\n/Type /XObject\r\n/Subtype /Image\r\n/Width {width}\r\n/Height {height}\r\n/ColorSpace {(dims.components == 1 ? "/DeviceGray" : "/DeviceRGB")}\r\n/BitsPerComponent 8\r\n/Filter /DCTDecode\r\n/Length {imageData.Length}\r\n>>\r\nstream\r\n");
                     sw.Flush();
 
                     // Raw JPEG bytes go through the BinaryWriter on the same FileStream. The text
@@ -146,7 +146,7 @@ namespace SolbeTro
             }
         }
 
-        private static (int width, int height) GetJpegDimensions(string filePath)
+        private static (int width, int height, int components) GetJpegDimensions(string filePath)
         {
             try
             {
@@ -155,7 +155,7 @@ namespace SolbeTro
                 {
                     // Any file not starting with the SOI marker gets the A4 point size as its
                     // dimensions.
-                    if (br.ReadByte() != 0xFF || br.ReadByte() != 0xD8) return (595, 842); // No es JPEG
+                    if (br.ReadByte() != 0xFF || br.ReadByte() != 0xD8) return (595, 842, 3); // No es JPEG
                     
                     while (fs.Position < fs.Length)
                     {
@@ -169,13 +169,15 @@ namespace SolbeTro
                         // the seek of length - 2.
                         int length = (br.ReadByte() << 8) + br.ReadByte();
                         
-                        // SOF0 to SOF3 frame headers hold precision, then height, then width.
+                        // SOF0 to SOF3 frame headers hold precision, then height, width and the
+                        // component count.
                         if (marker >= 0xC0 && marker <= 0xC3)
                         {
                             br.ReadByte(); // precision
                             int height = (br.ReadByte() << 8) + br.ReadByte();
                             int width = (br.ReadByte() << 8) + br.ReadByte();
-                            return (width, height);
+                            int components = br.ReadByte();
+                            return (width, height, components);
                         }
                         else
                         {
@@ -185,7 +187,7 @@ namespace SolbeTro
                 }
             }
             catch { }
-            return (595, 842);
+            return (595, 842, 3);
         }
     }
 }

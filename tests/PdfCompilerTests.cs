@@ -20,8 +20,8 @@ namespace SolbeTro.Tests
         [Fact]
         public void EachJpegBecomesAPageWithItsSizeAndBytes()
         {
-            byte[] first = Jpeg(640, 480);
-            byte[] second = Jpeg(300, 200);
+            byte[] first = Jpeg(640, 480, 3);
+            byte[] second = Jpeg(300, 200, 1);
 
             string pdf = Compile(first, second);
 
@@ -29,8 +29,8 @@ namespace SolbeTro.Tests
             Assert.Contains("/Count 2", pdf);
             List<Match> images = ImageObjects(pdf);
             Assert.Equal(2, images.Count);
-            Assert.Equal(("640", "480"), (images[0].Groups["w"].Value, images[0].Groups["h"].Value));
-            Assert.Equal(("300", "200"), (images[1].Groups["w"].Value, images[1].Groups["h"].Value));
+            Assert.Equal(("640", "480", "/DeviceRGB"), (images[0].Groups["w"].Value, images[0].Groups["h"].Value, images[0].Groups["cs"].Value));
+            Assert.Equal(("300", "200", "/DeviceGray"), (images[1].Groups["w"].Value, images[1].Groups["h"].Value, images[1].Groups["cs"].Value));
             Assert.Equal(Encoding.Latin1.GetString(first), images[0].Groups["data"].Value);
             Assert.Equal(Encoding.Latin1.GetString(second), images[1].Groups["data"].Value);
 
@@ -72,22 +72,28 @@ namespace SolbeTro.Tests
 
         private static List<Match> ImageObjects(string pdf)
         {
-            return Regex.Matches(pdf, @"/Width (?<w>\d+)\r\n/Height (?<h>\d+)\r\n.*?stream\r\n(?<data>.*?)\r\nendstream", RegexOptions.Singleline).ToList();
+            return Regex.Matches(pdf, @"/Width (?<w>\d+)\r\n/Height (?<h>\d+)\r\n/ColorSpace (?<cs>/\w+)\r\n.*?stream\r\n(?<data>.*?)\r\nendstream", RegexOptions.Singleline).ToList();
         }
 
         /// <summary>
-        /// The least JPEG the compiler reads: SOI, an APP0 segment to skip, a SOF0 header, EOI.
+        /// The least JPEG the compiler reads: SOI, an APP0 segment to skip, a SOF0 header with
+        /// the given number of components, EOI.
         /// </summary>
-        private static byte[] Jpeg(int width, int height)
+        private static byte[] Jpeg(int width, int height, int components)
         {
-            return new byte[]
+            List<byte> jpeg = new List<byte>
             {
                 0xFF, 0xD8,
                 0xFF, 0xE0, 0x00, 0x06, 0x4A, 0x46, 0x49, 0x46,
-                0xFF, 0xC0, 0x00, 0x11, 0x08, (byte)(height >> 8), (byte)height, (byte)(width >> 8), (byte)width,
-                0x03, 0x01, 0x11, 0x00, 0x02, 0x11, 0x00, 0x03, 0x11, 0x00,
-                0xFF, 0xD9
+                0xFF, 0xC0, 0x00, (byte)(8 + 3 * components), 0x08, (byte)(height >> 8), (byte)height, (byte)(width >> 8), (byte)width,
+                (byte)components
             };
+            for (int c = 1; c <= components; c++)
+            {
+                jpeg.AddRange(new byte[] { (byte)c, 0x11, 0x00 });
+            }
+            jpeg.AddRange(new byte[] { 0xFF, 0xD9 });
+            return jpeg.ToArray();
         }
     }
 }
