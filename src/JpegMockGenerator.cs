@@ -216,10 +216,10 @@ namespace SolbeTro
                 Grid.SetColumn(headerText, 0);
                 headerGrid.Children.Add(headerText);
 
-                Border mrzLetter = new Border { Width = 30, Height = 20, Background = Brushes.Red, HorizontalAlignment = HorizontalAlignment.Right, CornerRadius = new CornerRadius(2) };
-                mrzLetter.Child = new TextBlock { Text = "C*", Foreground = Brushes.White, FontSize = 12, FontWeight = FontWeights.Bold, HorizontalAlignment = HorizontalAlignment.Center, VerticalAlignment = VerticalAlignment.Center };
-                Grid.SetColumn(mrzLetter, 1);
-                headerGrid.Children.Add(mrzLetter);
+                Border flagBadge = new Border { Width = 30, Height = 20, Background = Brushes.Red, HorizontalAlignment = HorizontalAlignment.Right, CornerRadius = new CornerRadius(2) };
+                flagBadge.Child = new TextBlock { Text = "C*", Foreground = Brushes.White, FontSize = 12, FontWeight = FontWeights.Bold, HorizontalAlignment = HorizontalAlignment.Center, VerticalAlignment = VerticalAlignment.Center };
+                Grid.SetColumn(flagBadge, 1);
+                headerGrid.Children.Add(flagBadge);
 
                 idCardGrid.Children.Add(headerGrid);
 
@@ -229,7 +229,7 @@ namespace SolbeTro
                 mainGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(110) });
                 mainGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
 
-                Border photoMod = new Border
+                Border photoFrame = new Border
                 {
                     Width = 90,
                     Height = 120,
@@ -240,9 +240,9 @@ namespace SolbeTro
                     HorizontalAlignment = HorizontalAlignment.Left,
                     VerticalAlignment = VerticalAlignment.Top
                 };
-                photoMod.Child = new Ellipse { Width = 50, Height = 60, Fill = new SolidColorBrush(Color.FromRgb(110, 231, 183)), Margin = new Thickness(0, 15, 0, 0) };
-                Grid.SetColumn(photoMod, 0);
-                mainGrid.Children.Add(photoMod);
+                photoFrame.Child = new Ellipse { Width = 50, Height = 60, Fill = new SolidColorBrush(Color.FromRgb(110, 231, 183)), Margin = new Thickness(0, 15, 0, 0) };
+                Grid.SetColumn(photoFrame, 0);
+                mainGrid.Children.Add(photoFrame);
 
                 StackPanel infoStack = new StackPanel { Margin = new Thickness(10, 0, 0, 0) };
                 infoStack.Children.Add(new TextBlock { Text = "T.C. Kimlik No: 12345678901", FontSize = 13, FontWeight = FontWeights.Bold, Foreground = Brushes.Black });
@@ -342,15 +342,15 @@ namespace SolbeTro
 
             // The folder sits under the application base directory. CreateDirectory does nothing
             // if the folder already exists.
-            string tempDir = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "Scans");
-            Directory.CreateDirectory(tempDir);
+            string scansDir = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "Scans");
+            Directory.CreateDirectory(scansDir);
 
             // The document kind goes into the name, so PerformSimulatedOcr reads the scan back
             // as its own kind.
             // The timestamp only resolves to the second, so 4 hex characters from a new GUID are
             // added. That gives 65,536 possible suffixes for scans made in the same second.
             string fileName = $"Scan_{docType}_{DateTime.Now:yyyyMMdd_HHmmss}_{Guid.NewGuid().ToString("N").Substring(0, 4)}.jpg";
-            string fullPath = System.IO.Path.Combine(tempDir, fileName);
+            string fullPath = System.IO.Path.Combine(scansDir, fileName);
 
             // FileMode.Create overwrites a file with the same name instead of failing.
             using (var fs = new FileStream(fullPath, FileMode.Create))
