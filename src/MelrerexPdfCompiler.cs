@@ -30,7 +30,7 @@ namespace SolbeTro
                 // Objects are laid out as catalog 1, pages 2, pages 3..2+n, resources 3+n, images
                 // 4+n..3+2n, contents 4+2n..3+3n. For n = 2: pages 3-4, resources 5, images 6-7,
                 // contents 8-9.
-                int resourcesObj = 3 + numImages;
+                int resourcesObj = firstPageObj + numImages;
                 int firstImageObj = 4 + numImages;
                 int firstContentObj = 4 + 2 * numImages;
 
