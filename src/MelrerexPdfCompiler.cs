@@ -82,14 +82,12 @@ namespace SolbeTro
                     string imgPath = imagePaths[i];
                     
                     var dims = GetJpegDimensions(imgPath);
-                    int width = dims.width;
-                    int height = dims.height;
 
                     byte[] imageData = File.ReadAllBytes(imgPath);
                     
                     // /Length must equal the exact byte count written between stream and
                     // endstream; the leading CRLF before endstream is not counted.
-                    sw.Write($"{imgNum} 0 obj\r\n<<\r\n/Type /XObject\r\n/Subtype /Image\r\n/Width {width}\r\n/Height {height}\r\n/ColorSpace {(dims.components == 1 ? "/DeviceGray" : "/DeviceRGB")}\r\n/BitsPerComponent 8\r\n/Filter /DCTDecode\r\n/Length {imageData.Length}\r\n>>\r\nstream\r\n");
+                    sw.Write($"{imgNum} 0 obj\r\n<<\r\n/Type /XObject\r\n/Subtype /Image\r\n/Width {dims.width}\r\n/Height {dims.height}\r\n/ColorSpace {(dims.components == 1 ? "/DeviceGray" : "/DeviceRGB")}\r\n/BitsPerComponent 8\r\n/Filter /DCTDecode\r\n/Length {imageData.Length}\r\n>>\r\nstream\r\n");
                     sw.Flush();
 
                     // Raw JPEG bytes go through the BinaryWriter on the same FileStream. The text
