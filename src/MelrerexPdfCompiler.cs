@@ -8,7 +8,7 @@ namespace SolbeTro
     public static class MelrerexPdfCompiler
     {
         /// <summary>
-        /// Compila una lista de imagenes JPEG en un archivo PDF estructurado manualmente en C#.
+        /// Compiles a list of JPEG images into a PDF file written by hand, one page an image.
         /// </summary>
         public static void CompileImagesToPdf(List<string> imagePaths, string pdfPath)
         {
@@ -35,7 +35,7 @@ namespace SolbeTro
                 int firstContentObj = 4 + 2 * numImages;
 
                 // 1. Catalog
-                offsets.Add(0); // XREF empieza en el 1 en nuestro caso de array, o 0 para el puntero inicial fantasma.
+                offsets.Add(0);
                 // offsets[k] is the byte offset of object k. Index 0 is the free-list head, so
                 // object numbers must be written in the same order they are added here.
                 offsets.Add(fs.Position);
@@ -153,7 +153,7 @@ namespace SolbeTro
                 {
                     // Any file not starting with the SOI marker gets the A4 point size as its
                     // dimensions.
-                    if (br.ReadByte() != 0xFF || br.ReadByte() != 0xD8) return (595, 842, 3); // No es JPEG
+                    if (br.ReadByte() != 0xFF || br.ReadByte() != 0xD8) return (595, 842, 3);
                     
                     while (fs.Position < fs.Length)
                     {
